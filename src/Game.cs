@@ -42,7 +42,7 @@ namespace LD45 {
         public void load(object sender, EventArgs e) {
             VSync = VSyncMode.On;
             GL.Enable(EnableCap.Blend);
-            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
             // Alpha blends with Min, so the destination alpha keeps the smaller of source and
             // destination.
             GL.BlendEquationSeparate(BlendEquationMode.FuncAdd, BlendEquationMode.Min);

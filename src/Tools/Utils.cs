@@ -7,6 +7,11 @@ namespace LD45.Tools
 {
     public static class Utils
     {
+        public static void line(int x1, int y1, int x2, int y2, char tile, BaseConsole console)
+        {
+            line(x1, y1, x2, y2, tile, console, Color4.White);
+        }
+
         /// <summary>
         /// Draws only horizontal or vertical lines, and only when the second point is at or past
         /// the first; reversed coordinates draw nothing.
