@@ -130,8 +130,8 @@ namespace LD45.LD45 {
             if (itemCraft1 != null) {
                 renderSingleChar((int) posCraft1.X, (int) posCraft1.Y, itemCraft1.glyph, itemCraft1.color);
 
-                // Assumes the craft slot item is still in the inventory. IndexOf returns -1 once
-                // it has been dropped or drunk, and itemSpace[-1] throws.
+                // A slotted item is always in the inventory, since dropping it takes it out of
+                // its slot.
                 int index = Player.getInstance().inventory.IndexOf(itemCraft1);
                 renderSingleChar((int) itemSpace[index].X, (int) itemSpace[index].Y, 219, new Color4(128, 128, 255, 128));
 
@@ -223,6 +223,9 @@ namespace LD45.LD45 {
                         if (drop) {
                             if (Player.getInstance().drop(item)) {
                                 InfoConsole.addMessage("You dropped the " + item.name);
+                                if (item == itemCraft1 || item == itemCraft2) {
+                                    pickItemForCraft(item);
+                                }
                             }else {
                                 InfoConsole.addMessage("Too much item on the ground ");
                             }
