@@ -8,11 +8,9 @@ namespace LD45.Tools
     /// </summary>
     public static class CP437
     {
-        private static readonly Encoding codePage = Encoding.GetEncoding(437);
-
         public static char Char(char c)
         {
-            return (char) codePage.GetBytes(new[] { c })[0];
+            return (char) Encoding.GetEncoding(437).GetBytes(new[] { c })[0];
         }
     }
 }
