@@ -289,6 +289,10 @@ namespace LD45.Tests
             ClickInventory(39, 1);
             Assert.True(inventory.close);
             inventory.close = false;
+
+            // Pointing straight from the sword to the rock leaves none of the sword's longer text.
+            foreach (int i in new[] { 0, 1 }) { inventory.updateMousePos(50 + (27 + 2 * i) * 10 + 5, 115); inventory.update(); }
+            Assert.Equal("A cold hard rock", Text(inventory, 1, 24, 39).Trim('\0'));
         }
 
         [Fact]

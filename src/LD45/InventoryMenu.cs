@@ -266,6 +266,7 @@ namespace LD45.LD45 {
         }
 
         public void displayItemInfo(Item item) {
+            clear(1, 23, 39, 2);
             // Centres the text on column 21, for example a 10-character name starts at column 16.
             int lengthName = 21 - item.name.Length / 2;
             write(lengthName, 23, item.name, Color4.Silver);
