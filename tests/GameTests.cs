@@ -438,6 +438,8 @@ namespace LD45.Tests
         [Fact]
         public void DeathShowsTheEndScreenStopsTheMapAndEscapeRestarts()
         {
+            player.name = "Therachcha";
+            menu.render();
             player.inventory.Add(Item.Rock.clone());
             GameMap.instance.monsters.Add(Monster.Boss.clone(player.posX + 1, player.posY));
             GameMap.instance.movePlayer(1, 0);
@@ -457,6 +459,8 @@ namespace LD45.Tests
             Assert.Empty(player.inventory);
             Assert.Single(GameMap.maps);
             Assert.Equal(GameMap.maps[0].startPos, new Vector2(player.posX, player.posY));
+            menu.render();
+            Assert.Equal((new string(' ', 5 - player.name.Length / 2) + player.name).PadRight(10), Text(menu, 1, 2, 10));
         }
 
         [Fact]

@@ -45,9 +45,6 @@ namespace LD45.LD45
                 }
             }
 
-            // Centres the name in a 12-wide panel: a 6-letter name starts at column 3.
-            write(6- Player.getInstance().name.Length/2,2, Player.getInstance().name, Color4.White);
-            
         }
 
         public override void render()
@@ -64,6 +61,10 @@ namespace LD45.LD45
             {
                 pickupMenu.render();
             }
+
+            write(1,2, "          ",Color4.White);
+            // Centres the name in a 12-wide panel: a 6-letter name starts at column 3.
+            write(6- Player.getInstance().name.Length/2,2, Player.getInstance().name, Color4.White);
 
             //hp bar
             float steps = Player.getInstance().HPMax/10.0f;
