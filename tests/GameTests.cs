@@ -72,13 +72,18 @@ namespace LD45.Tests
         }
 
         /// <summary>
-        /// Clicks the inventory cell (x, y): the inventory sits at pixel (50, 50) with 10-pixel cells.
+        /// Points at the inventory cell (x, y): the inventory sits at pixel (50, 50) with 10-pixel cells.
         /// </summary>
-        void ClickInventory(int x, int y)
+        void PointAt(int x, int y)
         {
             inventory.updateMousePos(50 + x * 10 + 5, 50 + y * 10 + 5);
-            Click();
             inventory.update();
+        }
+
+        void ClickInventory(int x, int y)
+        {
+            Click();
+            PointAt(x, y);
             Release();
         }
 
@@ -290,8 +295,10 @@ namespace LD45.Tests
             Assert.True(inventory.close);
             inventory.close = false;
 
-            // Pointing straight from the sword to the rock leaves none of the sword's longer text.
-            foreach (int i in new[] { 0, 1 }) { inventory.updateMousePos(50 + (27 + 2 * i) * 10 + 5, 115); inventory.update(); }
+            // Pointing straight from the sword (item 0) to the rock (item 1) leaves none of the
+            // sword's longer text.
+            PointAt(27, 6);
+            PointAt(29, 6);
             Assert.Equal("A cold hard rock", Text(inventory, 1, 24, 39).Trim('\0'));
         }
 
