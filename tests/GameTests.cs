@@ -250,6 +250,11 @@ namespace LD45.Tests
             player.equip(rock);
             Assert.False(rock.equiped);
             Assert.Equal(5 + 35, player.str);
+
+            // Crafted armour goes to the body, head and legs, not to a hand.
+            Item[] armour = { Item.ScaleArmor.clone(), Item.BoneHelm.clone(), Item.PlateBoots.clone() };
+            Array.ForEach(armour, player.equip);
+            Assert.Equal(armour, new[] { player.itemBody, player.itemHead, player.itemLegs });
         }
 
         [Fact]

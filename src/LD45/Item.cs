@@ -77,12 +77,12 @@ namespace LD45.LD45 {
 
         // Bonus craft stuff
         public static Item BoneSpear = new Item("Bone Spear", "A rudimentary flail", ItemType.Equipable_hand, 24, Color4.Ivory, 25, 0);
-        public static Item ScaleArmor = new Item("Scale Armor", "A rudimentary flail", ItemType.Equipable_hand, 3, Color4.CadetBlue, 0, 12);
+        public static Item ScaleArmor = new Item("Scale Armor", "A rudimentary flail", ItemType.Equipable_body, 3, Color4.CadetBlue, 0, 12);
         public static Item ScaleAxe = new Item("Scale Axe", "A rudimentary flail", ItemType.Equipable_hand, 80, Color4.CadetBlue, 35, 0);
-        public static Item BoneHelm = new Item("BoneHelm", "A rudimentary flail", ItemType.Equipable_hand, 2, Color4.Ivory, 0, 8);
-        public static Item PlateArmor = new Item("Plate Armor", "A rudimentary flail", ItemType.Equipable_hand, 3, Color4.Silver, 0, 16);
-        public static Item PlateBoots = new Item("Plate Boots", "A rudimentary flail", ItemType.Equipable_hand, 19, Color4.Silver, 0, 8);
-        public static Item PlateHelm = new Item("Plate Helm", "A rudimentary flail", ItemType.Equipable_hand, 2, Color4.Silver, 0, 10);
+        public static Item BoneHelm = new Item("BoneHelm", "A rudimentary flail", ItemType.Equipable_head, 2, Color4.Ivory, 0, 8);
+        public static Item PlateArmor = new Item("Plate Armor", "A rudimentary flail", ItemType.Equipable_body, 3, Color4.Silver, 0, 16);
+        public static Item PlateBoots = new Item("Plate Boots", "A rudimentary flail", ItemType.Equipable_legs, 19, Color4.Silver, 0, 8);
+        public static Item PlateHelm = new Item("Plate Helm", "A rudimentary flail", ItemType.Equipable_head, 2, Color4.Silver, 0, 10);
         /// <summary>
         /// A clone always starts with equiped set to false, whatever the source's flag is.
         /// </summary>
