@@ -402,18 +402,21 @@ namespace LD45.Tests
         [Fact]
         public void FloorsAreSixtyByFortyWithDoorsAndTheLevelsMonsters()
         {
-            GameMap level1 = new MapGenerator().generateMap(1);
+            // One generator builds every floor, so no floor keeps the rooms of the one before.
+            MapGenerator generator = new MapGenerator();
+            GameMap[] levels = Enumerable.Range(1, 10).Select(generator.generateMap).ToArray();
+            Assert.All(levels, level => Assert.All(level.monsters, m => Assert.Same(FloorType.DIRT, level.getFloorAt(m.posX, m.posY))));
+            GameMap level1 = levels[0];
             Assert.Equal(60, level1.mapSizeX);
             Assert.Equal(40, level1.mapSizeY);
             Assert.Same(FloorType.DOOR, level1.getFloorAt((int) level1.startPos.X, (int) level1.startPos.Y));
             Assert.Same(FloorType.DOOR, level1.getFloorAt((int) level1.exitPos.X, (int) level1.exitPos.Y));
             Assert.All(level1.monsters, m => Assert.Contains(m.name, new[] { "Slime", "Kobold" }));
 
-            GameMap level10 = new MapGenerator().generateMap(10);
-            Monster overlord = Assert.Single(level10.monsters, m => m.name == Monster.Boss.name);
+            GameMap level10 = levels[9];
+            Assert.Single(level10.monsters, m => m.name == Monster.Boss.name);
             Assert.Equal(new Vector2(0, 0), level10.exitPos);
             Assert.Same(FloorType.DOOR, level10.getFloorAt(0, 0));
-            Assert.Same(FloorType.DIRT, level10.getFloorAt(overlord.posX, overlord.posY));
             Assert.All(level10.monsters, m => Assert.Contains(m.name, new[] { "Titan", "Overlord" }));
         }
 

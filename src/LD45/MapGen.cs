@@ -68,6 +68,7 @@ namespace LD45.LD45
 
             tiles[checkpoint.X, checkpoint.Y] = 1;
             validStarts.Clear();
+            rooms.Clear();
             validStarts.Add(checkpoint);
 
             //first secure part
