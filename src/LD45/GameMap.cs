@@ -158,7 +158,7 @@ namespace LD45.LD45 {
                             if (droppedItem != null) {
                                 // A clone is stored so that changes to the item on the ground,
                                 // such as its equiped flag, do not reach the shared drop template.
-                                instance.addItem(player.posX + x, player.posY + y, droppedItem.clone());
+                                addItem(player.posX + x, player.posY + y, droppedItem.clone());
                             }
                             //remove it from the list
                             monsters.Remove(item);
