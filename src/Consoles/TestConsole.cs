@@ -36,9 +36,7 @@ namespace LD45.Consoles {
         public override void render() {
             base.render();
             GL.Color4(Color4.Red);
-            GL.Begin(PrimitiveType.Triangles);
             renderSingleChar((int) tilePos.X, (int) tilePos.Y, 219, Color4.White);
-            GL.End();
         }
 
         public override void update() {
