@@ -153,7 +153,7 @@ namespace LD45.LD45
         }
         public bool isTileInsideMap()
         {
-            if (mapTilePos.X >= 0 && mapTilePos.Y >= 0 && mapTilePos.X < gameMap.mapSizeX && mapTilePos.Y < gameMap.mapSizeY)
+            if (isMouseInside() && mapTilePos.X >= 0 && mapTilePos.Y >= 0 && mapTilePos.X < gameMap.mapSizeX && mapTilePos.Y < gameMap.mapSizeY)
             {
                 return true;
             }
