@@ -25,8 +25,7 @@ namespace LD45.LD45 {
 
             start = text.Substring(0, 1);
             this.text = text.Substring(1);
-            // Holds the full length, so the hit test below with <= also accepts the column just
-            // after the last letter.
+            // Holds the full length, so the hit test below with < stops at the last letter.
             textLength = text.Length;
 
             this.key = key;
@@ -39,7 +38,7 @@ namespace LD45.LD45 {
             if (!clickable) {
                 console.write(posX, posY, start + text, Color4.DimGray);
             }
-            else if (tilePos.Y == posY && tilePos.X >= posX && tilePos.X <= posX + textLength) {
+            else if (tilePos.Y == posY && tilePos.X >= posX && tilePos.X < posX + textLength) {
                 console.write(posX, posY, start + text, Color4.LimeGreen);
             }
             else {
@@ -56,7 +55,7 @@ namespace LD45.LD45 {
                 return true;
             }
             if (InputController.wasMouseJustPressed()) {
-                if (tilePos.Y == posY && tilePos.X >= posX && tilePos.X <= posX + textLength) {
+                if (tilePos.Y == posY && tilePos.X >= posX && tilePos.X < posX + textLength) {
                     return true;
                 }
             }
