@@ -447,17 +447,17 @@ namespace LD45.LD45
                 }
 
                 // s shifts the side checks across the direction of travel: x for a vertical
-                // corridor, y for a horizontal one.
+                // corridor, and 1 - s shifts y for a horizontal one.
                 int s = (dirx == 0) ? 1 : 0;
 
-                if (tiles[checkPoint.X + s, checkPoint.Y + s] != 0)
+                if (tiles[checkPoint.X + s, checkPoint.Y + 1 - s] != 0)
                 {
                     lengthIsValid = false;
                     break;
                 }
 
 
-                if (tiles[checkPoint.X - s, checkPoint.Y - s] != 0)
+                if (tiles[checkPoint.X - s, checkPoint.Y - 1 + s] != 0)
                 {
                     lengthIsValid = false;
                     break;
