@@ -21,13 +21,13 @@ namespace LD45 {
 			GL.BindTexture(TextureTarget.Texture2D, ID);
 			GL.TexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgba, image.Width, image.Height, 0, OpenTK.Graphics.OpenGL.PixelFormat.Bgra, PixelType.UnsignedByte, texdata.Scan0);
 
-			// The bits are unlocked here, but the Bitmap itself is never disposed.
 			image.UnlockBits(texdata);
 
 			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int) TextureMinFilter.Linear);
 			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int) TextureMinFilter.Linear);
 
 			Texture2D tex = new Texture2D(ID, image.Width, image.Height);
+			image.Dispose();
 
 			return tex;
 		}
