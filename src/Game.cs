@@ -110,8 +110,8 @@ namespace LD45 {
             GL.Vertex2(2000, 0);
             GL.Vertex2(-1000, 0);
 
-            GL.Vertex2(-1000, 480);
-            GL.Vertex2(2000, 480);
+            GL.Vertex2(-1000, 360);
+            GL.Vertex2(2000, 360);
             GL.Vertex2(2000, 1000);
             GL.Vertex2(-1000, 1000);
 
