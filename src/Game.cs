@@ -183,8 +183,8 @@ namespace LD45 {
         public void mouseMove(object sender, MouseMoveEventArgs e) {
             // Inverts the resize mapping: pixel / s gives virtual units, then subtracting the
             // border offset puts the origin at the corner of the 640x360 area.
-            titleConsole.updateMousePos((int) (((MouseEventArgs)e).X / screenRatio - borderW), (int) (((MouseEventArgs)e).Y / screenRatio - borderH));
-            mainConsole.updateMousePos((int) (((MouseEventArgs)e).X / screenRatio - borderW), (int) (((MouseEventArgs)e).Y / screenRatio - borderH));
+            titleConsole.updateMousePos((int) (e.X / screenRatio - borderW), (int) (e.Y / screenRatio - borderH));
+            mainConsole.updateMousePos((int) (e.X / screenRatio - borderW), (int) (e.Y / screenRatio - borderH));
         }
     }
 }
