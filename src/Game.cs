@@ -171,11 +171,9 @@ namespace LD45 {
             Key key = e.Key;
             switch(key) {
                 case Key.F11: 
-                    // Each branch also assigns WindowState, and the outer assignment then sets the
-                    // same value again.
                     this.WindowState = this.WindowState == WindowState.Fullscreen 
-                        ? this.WindowState = WindowState.Normal 
-                        : this.WindowState = WindowState.Fullscreen; 
+                        ? WindowState.Normal 
+                        : WindowState.Fullscreen; 
                     break;
             }
         }
