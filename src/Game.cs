@@ -67,9 +67,6 @@ namespace LD45 {
 
             Title = "OpenConsole | fps : " + (Math.Truncate(RenderFrequency*100)/100);
 
-            MouseState ms = Mouse.GetCursorState();
-            PointToClient(new System.Drawing.Point(ms.X, ms.Y) );
-
             // Consoles read this static value for the length of the current update step.
             frameTime = (float) e.Time;
 
