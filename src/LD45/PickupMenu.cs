@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LD45.Consoles;
 using LD45.Tools;
 using OpenTK.Graphics;
+using OpenTK.Input;
 
 
 namespace LD45.LD45
@@ -28,7 +29,7 @@ namespace LD45.LD45
             write(7, 1, "Pickup", Color4.White);
             Utils.line(2, 2, 17, 2, '-', this, Color4.DimGray);
             Utils.line(2, 14, 17, 14, '-', this, Color4.DimGray);
-            cancel = new ClickableText(7, 15, "Cancel", global::OpenTK.Input.Key.C);
+            cancel = new ClickableText(7, 15, "Cancel", Key.C);
         }
 
         public override void render()
@@ -77,13 +78,13 @@ namespace LD45.LD45
             for (int i = 0; i < items.Count; i++)
             {
                 // Only the first four rows get keys 1-4; every later row falls back to Number5.
-                global::OpenTK.Input.Key key = global::OpenTK.Input.Key.Number5;
+                Key key = Key.Number5;
                 switch (i)
                 {
-                    case 0: key = global::OpenTK.Input.Key.Number1; break;
-                    case 1: key = global::OpenTK.Input.Key.Number2; break;
-                    case 2: key = global::OpenTK.Input.Key.Number3; break;
-                    case 3: key = global::OpenTK.Input.Key.Number4; break;
+                    case 0: key = Key.Number1; break;
+                    case 1: key = Key.Number2; break;
+                    case 2: key = Key.Number3; break;
+                    case 3: key = Key.Number4; break;
                 }
                 clickableItems.Add(new ClickableText(2, 4 + i * 2, (i + 1) + " " + items[i].name, key));
                 clickableItems[i].render(true, tilePos, this);
