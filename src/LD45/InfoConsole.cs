@@ -15,7 +15,7 @@ namespace LD45.LD45 {
         private string line2 = "> Maybe you should have brought some equipent...";
         private Color4 color2 = Color4.White;
 
-        public InfoConsole(int charSizeW, int charSizeH) : base(charSizeW, charSizeH, 49, 2) {
+        public InfoConsole(int px, int py) : base(px, py, 49, 2) {
             instance = this;
             clear();
 
