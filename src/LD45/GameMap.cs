@@ -137,31 +137,31 @@ namespace LD45.LD45 {
         /// moves.
         /// </summary>
         public void movePlayer(int x, int y) {
-            Monster monster = null;
+            Monster attackedMonster = null;
             if (getFloorAt(player.posX + x, player.posY + y).walkable) { // can I move here?
 
                 //did I attack?
-                foreach (Monster item in monsters) {
-                    if (item.posX == player.posX + x && item.posY == player.posY + y) {
-                        monster = item;
+                foreach (Monster monster in monsters) {
+                    if (monster.posX == player.posX + x && monster.posY == player.posY + y) {
+                        attackedMonster = monster;
                         // takeDamage returns true when the monster dies. Only a kill removes the
                         // monster; a survivor stays in the list and hits back below.
-                        if (item.takeDamage(player.str)) {
-                            InfoConsole.addMessage("You killed the " + item.name);
+                        if (monster.takeDamage(player.str)) {
+                            InfoConsole.addMessage("You killed the " + monster.name);
                             // Matching by name means any monster called the same as Boss ends the
                             // game as a win.
-                            if (item.name == Monster.Boss.name) {
+                            if (monster.name == Monster.Boss.name) {
                                 MainConsole.instance.deathConsole.showEnd(true);
                             }
                             //monster died, may drop items
-                            Item droppedItem = item.dropItem();
+                            Item droppedItem = monster.dropItem();
                             if (droppedItem != null) {
                                 // A clone is stored so that changes to the item on the ground,
                                 // such as its equiped flag, do not reach the shared drop template.
                                 addItem(player.posX + x, player.posY + y, droppedItem.clone());
                             }
                             //remove it from the list
-                            monsters.Remove(item);
+                            monsters.Remove(monster);
                             // The loop must stop right after Remove, because changing the list
                             // during foreach throws on the next iteration.
                             break;
@@ -170,7 +170,7 @@ namespace LD45.LD45 {
                 }
 
                 //if nothing was attacked, I walk! 
-                if(monster == null) {
+                if(attackedMonster == null) {
                     player.posX += x;
                     player.posY += y;
 
@@ -210,15 +210,15 @@ namespace LD45.LD45 {
             }
 
             
-            // At this point monster is either the one that was hit and survived, which strikes
-            // back, or null, in which case every monster moves.
-            foreach (Monster item in monsters) {
-                if (monster == item) {
-                    if (player.takeDamage(item.str)) {
-                        MainConsole.instance.gameOver(item);
+            // At this point attackedMonster is either the one that was hit and survived, which
+            // strikes back, or null, in which case every monster moves.
+            foreach (Monster monster in monsters) {
+                if (attackedMonster == monster) {
+                    if (player.takeDamage(monster.str)) {
+                        MainConsole.instance.gameOver(monster);
                     }
                 }else {
-                    item.moveAround();
+                    monster.moveAround();
                 }
             }
         }
