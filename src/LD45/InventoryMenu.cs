@@ -268,10 +268,10 @@ namespace LD45.LD45 {
         public void displayItemInfo(Item item) {
             clear(1, 23, 39, 2);
             // Centres the text on column 21, for example a 10-character name starts at column 16.
-            int lengthName = 21 - item.name.Length / 2;
-            write(lengthName, 23, item.name, Color4.Silver);
-            int lengthDescr = 21 - item.description.Length / 2;
-            write(lengthDescr, 24, item.description, Color4.DarkGray);
+            int nameX = 21 - item.name.Length / 2;
+            write(nameX, 23, item.name, Color4.Silver);
+            int descriptionX = 21 - item.description.Length / 2;
+            write(descriptionX, 24, item.description, Color4.DarkGray);
         }
 
         /// <summary>
