@@ -24,7 +24,7 @@ namespace LD45 {
 			image.UnlockBits(texdata);
 
 			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int) TextureMinFilter.Linear);
-			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int) TextureMinFilter.Linear);
+			GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int) TextureMagFilter.Linear);
 
 			Texture2D tex = new Texture2D(ID, image.Width, image.Height);
 			image.Dispose();
