@@ -17,8 +17,8 @@ namespace LD45.Consoles {
                     // The integer division x/4 splits the 16 columns into four bands, so red takes
                     // 0, 1/3, 2/3 and 1.
                     float rr = x/4 * 0.33333334f;
-                    float gg = (float) (y%4) / 3f;
-                    float bb = (float) (x%4) / 3f;
+                    float gg = (y%4) / 3f;
+                    float bb = (x%4) / 3f;
                     characters[x,y].color = new Color4(rr, gg, bb, 1f);
                     characters[x,y].glyph = 219;
                 }
