@@ -12,7 +12,7 @@ namespace LD45.LD45 {
         
         /// <summary>
         /// Screen cells of the inventory grid in row-major order; entry i shows inventory[i]. The
-        /// grid has 4x6 = 24 cells, so more items than that would index past the list in render.
+        /// grid has 5x7 = 35 cells, as many items as the player can carry.
         /// </summary>
         private List<Vector2> itemSpace = new List<Vector2>();
         private Vector2 itemSpaceHead = new Vector2(8, 9);
