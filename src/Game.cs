@@ -165,8 +165,7 @@ namespace LD45 {
         }
 
         public void keyUp(object sender, KeyboardKeyEventArgs e) {
-            Key key = e.Key;
-            switch(key) {
+            switch(e.Key) {
                 case Key.F11: 
                     this.WindowState = this.WindowState == WindowState.Fullscreen 
                         ? WindowState.Normal 
